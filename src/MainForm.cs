@@ -346,9 +346,9 @@ namespace UDP_Tester
 					butConnect.Enabled = true;
 					
 
-					// The final file DAQ count is written to the loop DAQ box rather than
-					// txtDAQFileNbWord; the next tick does not run since the timer is stopped.
-					txtWord32.Text = m_udpClient.RxCounterFileDAQ.ToString();
+					// The final file DAQ count is written to its own box here, since the timer is
+					// stopped and the next tick does not run.
+					txtDAQFileNbWord.Text = m_udpClient.RxCounterFileDAQ.ToString();
 				}
 			}
 			catch (Exception ex)

@@ -268,11 +268,10 @@ namespace UDP_Tester
                     }
                     catch (SocketException)
                     {
-                        OnTimeout?.Invoke();
+                        bytesReceived = 0;
+                        OnTimeoutFileDAQ?.Invoke();
                         m_stop = true;
                     }
-                    // On a timeout, bytesReceived still holds the previous datagram's size, so
-                    // that datagram is counted once more.
                     RxCounterFileDAQ += (uint)(bytesReceived / 4);
                     ElapsedTimeFileDAQ = DateTime.Now - startTime;
                     // This is the average since the start, in bytes per millisecond (roughly
@@ -509,6 +508,7 @@ namespace UDP_Tester
                     }
                     catch (SocketException)
                     {
+                        bytesReceived = 0;
                         OnTimeout?.Invoke();
                         m_stop = true;
                     }
@@ -609,6 +609,7 @@ namespace UDP_Tester
                     }
                     catch (SocketException)
                     {
+                        bytesReceived = 0;
                         OnTimeout_SC?.Invoke();
                         m_stop_SC = true;
                     }

@@ -20,6 +20,7 @@ namespace UDP_Tester.Tests
         private const string _LOCAL_IP = "127.0.0.1";
         private Board m_board;
         private UDPClient m_udpClient;
+        private string m_filename = Path.Combine(Path.GetTempPath(), "udp_tester_test.daq");
 
         public UDPClientTests()
         {
@@ -72,6 +73,17 @@ namespace UDP_Tester.Tests
             Assert.Equal(0u, m_udpClient.RxErrors);
         }
 
+        [Fact]
+        public void LoopDAQCheckErrorsCountsEachWordOnce()
+        {
+            m_udpClient.StartDAQ("15", false, "8", true);
+            WaitFor(() => m_udpClient.RxCounter > 1024);
+            m_udpClient.StopDAQ();
+            Assert.True(m_udpClient.RxCounter > 1024);
+            Assert.Equal(0ul, (m_udpClient.RxCounter - 1) % 256);
+            Assert.Equal(0u, m_udpClient.RxErrors);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -82,6 +94,44 @@ namespace UDP_Tester.Tests
             m_udpClient.StopSC();
             Assert.True(m_udpClient.RxCounter_SC > 0);
             Assert.Equal(0u, m_udpClient.RxErrors_SC);
+        }
+
+        [Fact]
+        public void LoopSCTimeoutCountsOnlyTheMissingAnswer()
+        {
+            bool timeout_SC = false;
+            m_udpClient.OnTimeout_SC = () => timeout_SC = true;
+            m_udpClient.StartSC("8", false);
+            WaitFor(() => m_udpClient.RxCounter_SC > 0);
+            m_board.Stop();
+            WaitFor(() => timeout_SC);
+            m_udpClient.StopSC();
+            Assert.True(timeout_SC);
+            Assert.Equal(1u, m_udpClient.RxErrors_SC);
+        }
+
+        [Fact]
+        public void FileDAQWritesEachCountedWord()
+        {
+            Assert.Equal(0x80000000u, m_udpClient.StartFileDAQ(m_filename, 2000));
+            WaitFor(() => m_udpClient.RxCounterFileDAQ > 1024);
+            Assert.Equal(0x80000001u, m_udpClient.StopFileDAQ());
+            Assert.True(m_udpClient.RxCounterFileDAQ > 1024);
+            Assert.Equal((long)m_udpClient.RxCounterFileDAQ * 4, new FileInfo(m_filename).Length);
+        }
+
+        [Fact]
+        public void FileDAQTimeoutRaisesItsOwnHandler()
+        {
+            bool timeout = false, timeoutFileDAQ = false;
+            m_udpClient.OnTimeout = () => timeout = true;
+            m_udpClient.OnTimeoutFileDAQ = () => timeoutFileDAQ = true;
+            m_udpClient.StartFileDAQ(m_filename, 2000);
+            m_udpClient.SendSC(0x80000001);
+            Thread.Sleep(2500);
+            m_udpClient.StopFileDAQ();
+            Assert.True(timeoutFileDAQ);
+            Assert.False(timeout);
         }
 
         [Fact]
