@@ -90,23 +90,22 @@ namespace BoardStub
                     uint word = length >= 4 ? BitConverter.ToUInt32(buffer, 0) : 0;
                     if (m_messages)
                         Console.WriteLine("Port {0}: {1} bytes, word 0x{2:X8}", ((IPEndPoint)socket.LocalEndPoint).Port, length, word);
-                    if (socket == m_socketCFG) OnConfig(buffer, length, (IPEndPoint)sender);
-                    else OnSC(buffer, length);
+                    if (socket == m_socketCFG) OnConfig(word, buffer, length, (IPEndPoint)sender);
+                    else OnSC(word, buffer, length);
                 }
             }
         }
 
-        private void OnConfig(byte[] x_buffer, int x_length, IPEndPoint x_sender)
+        private void OnConfig(uint x_word, byte[] x_buffer, int x_length, IPEndPoint x_sender)
         {
-            uint word = BitConverter.ToUInt32(x_buffer, 0);
-            if (x_length == 12 && word == 0x1031AAE1)
+            if (x_length == 12 && x_word == 0x1031AAE1)
             {
                 m_scIP = new IPAddress(new byte[] { x_buffer[4], x_buffer[5], x_buffer[6], x_buffer[7] });
                 m_daqIP = new IPAddress(new byte[] { x_buffer[8], x_buffer[9], x_buffer[10], x_buffer[11] });
             }
-            else if (x_length == 4 && word == 0x20212223)
+            else if (x_length == 4 && x_word == 0x20212223)
                 m_socketCFG.SendTo(BitConverter.GetBytes((uint)_VERSION), new IPEndPoint(x_sender.Address, _UDP_PORT_CFG));
-            else if (x_length == 8 && word == 0xCAFEDECA)
+            else if (x_length == 8 && x_word == 0xCAFEDECA)
             {
                 uint value = BitConverter.ToUInt32(x_buffer, 4);
                 if (value == 0x81000000)
@@ -125,12 +124,11 @@ namespace BoardStub
             }
         }
 
-        private void OnSC(byte[] x_buffer, int x_length)
+        private void OnSC(uint x_word, byte[] x_buffer, int x_length)
         {
-            uint word = x_length == 4 ? BitConverter.ToUInt32(x_buffer, 0) : 0;
             // The stream is started or stopped before the echo, so a stop is done when it is answered.
-            if (word == 0x80000000) StartStream(0, -1);
-            else if (word == 0x80000001) StopStream();
+            if (x_length == 4 && x_word == 0x80000000) StartStream(0, -1);
+            else if (x_length == 4 && x_word == 0x80000001) StopStream();
             m_socketTX.SendTo(x_buffer, x_length, SocketFlags.None, new IPEndPoint(m_scIP, _UDP_PORT_TX_SC));
         }
 
