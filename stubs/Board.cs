@@ -126,10 +126,11 @@ namespace BoardStub
 
         private void OnSC(uint x_word, byte[] x_buffer, int x_length)
         {
-            // The stream is started or stopped before the echo, so a stop is done when it is answered.
-            if (x_length == 4 && x_word == 0x80000000) StartStream(0, -1);
-            else if (x_length == 4 && x_word == 0x80000001) StopStream();
+            // A stop is done before the echo, so it is done when it is answered; a start is answered
+            // first, so that the client's short reply timeout does not wait on the stream thread.
+            if (x_length == 4 && x_word == 0x80000001) StopStream();
             m_socketTX.SendTo(x_buffer, x_length, SocketFlags.None, new IPEndPoint(m_scIP, _UDP_PORT_TX_SC));
+            if (x_length == 4 && x_word == 0x80000000) StartStream(0, -1);
         }
 
         /// <summary>
