@@ -39,6 +39,7 @@ namespace UDP_Tester
         private Thread m_thread_SC;
         private AutoResetEvent m_event;
         private AutoResetEvent m_event_SC;
+        private Exception m_exception;
         private byte[] m_rxBuffer;
         private byte[] m_rxBuffer_SC;
         private bool m_stop, m_autostop, m_checkErrors, m_random, m_stop_SC;
@@ -222,11 +223,13 @@ namespace UDP_Tester
                 if (m_thread != null)
                 {
                     m_stop = true;
-                    // This blocks until the thread has drained and set m_event. If the thread has
-                    // already exited without setting it, this wait never returns.
+                    // This blocks until the thread has drained and set m_event. The thread is then
+                    // forgotten, so a second stop does not wait for an event that no thread sets.
                     m_event.WaitOne();
                     m_thread.Abort();
                     m_thread.Join();
+                    m_thread = null;
+                    if (m_exception != null) throw m_exception;
                 }
             }
             catch (Exception ex)
@@ -242,6 +245,7 @@ namespace UDP_Tester
             byte averaging = 0;
             RxCounterFileDAQ = 0;
             m_stop = false;
+            m_exception = null;
             DateTime startTime = DateTime.Now, lastTime;
             lastTime = startTime;
             ElapsedTimeFileDAQ = TimeSpan.Zero;
@@ -289,8 +293,10 @@ namespace UDP_Tester
             catch (ThreadAbortException) { }
             catch (Exception ex)
             {
+                // The error is kept for StopFileDAQ, and the thread still drains and sets m_event.
                 fs?.Close();
-                throw new Exception("RX DAQ Thread exception (" + ex.Message + ")");
+                fs = null;
+                m_exception = new Exception("RX DAQ Thread exception (" + ex.Message + ")");
             }
             // stopping all received words
             m_socketRX_DAQ.ReceiveTimeout = 20;
@@ -303,7 +309,7 @@ namespace UDP_Tester
                     ep_rx.Port = ep_tx.Port;
                     EndPoint EndPointRx = (EndPoint)ep_rx;
                     bytesReceived = m_socketRX_DAQ.ReceiveFrom(m_rxBuffer, ref EndPointRx);
-                    fs.Write(m_rxBuffer, 0, bytesReceived);
+                    fs?.Write(m_rxBuffer, 0, bytesReceived);
                 }
                 catch (SocketException)
                 {
@@ -422,6 +428,8 @@ namespace UDP_Tester
                     m_event.WaitOne();
                     m_thread.Abort();
                     m_thread.Join();
+                    m_thread = null;
+                    if (m_exception != null) throw m_exception;
                 }
             }
             catch (Exception ex)
@@ -466,6 +474,7 @@ namespace UDP_Tester
                     m_event_SC.WaitOne();
                     m_thread_SC.Abort();
                     m_thread_SC.Join();
+                    m_thread_SC = null;
                 }
             }
             catch (Exception ex)
@@ -485,6 +494,7 @@ namespace UDP_Tester
             RxCounter = 1;
             RxErrors = 0;
             m_stop = false;
+            m_exception = null;
             DateTime startTime = DateTime.Now, lastTime;
             lastTime = startTime;
             ElapsedTime = TimeSpan.Zero;
@@ -537,11 +547,10 @@ namespace UDP_Tester
             catch (ThreadAbortException) { }
             catch (Exception ex)
             {
-                // The board is told to stop streaming before the error is rethrown.
+                // The board is told to stop streaming, and the error is kept for StopDAQ while the
+                // thread still drains and sets m_event.
                 ConfigureTesting(false, false, 0, false, 0); // stop
-                // This rethrow happens on the worker thread, so nothing catches it, and m_event is
-                // never set.
-                throw new Exception("RX DAQ Thread exception (" + ex.Message + ")");
+                m_exception = new Exception("RX DAQ Thread exception (" + ex.Message + ")");
             }
             // stopping all received words
             m_socketRX_DAQ.ReceiveTimeout = 20;

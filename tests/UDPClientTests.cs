@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using BoardStub;
 using Xunit;
 
@@ -41,6 +42,14 @@ namespace UDP_Tester.Tests
             for (int i = 0; i < 100 && !x_condition(); i++) Thread.Sleep(50);
         }
 
+        /// <summary>
+        /// A stop that hangs fails the test instead of the run.
+        /// </summary>
+        private static bool Returns(Action x_stop)
+        {
+            return Task.Run(x_stop).Wait(5000);
+        }
+
         [Fact]
         public void ConnectAgainAfterDisconnect()
         {
@@ -68,6 +77,7 @@ namespace UDP_Tester.Tests
             m_udpClient.StartDAQ("15", true, "8", true);
             WaitFor(() => m_udpClient.RxCounter == 9);
             m_udpClient.StopDAQ();
+            Assert.True(Returns(() => m_udpClient.StopDAQ()));
             // The counter starts at 1.
             Assert.Equal(9ul, m_udpClient.RxCounter);
             Assert.Equal(0u, m_udpClient.RxErrors);
@@ -92,6 +102,7 @@ namespace UDP_Tester.Tests
             m_udpClient.StartSC("8", x_random);
             WaitFor(() => m_udpClient.RxCounter_SC > 0);
             m_udpClient.StopSC();
+            Assert.True(Returns(() => m_udpClient.StopSC()));
             Assert.True(m_udpClient.RxCounter_SC > 0);
             Assert.Equal(0u, m_udpClient.RxErrors_SC);
         }
@@ -118,6 +129,10 @@ namespace UDP_Tester.Tests
             Assert.Equal(0x80000001u, m_udpClient.StopFileDAQ());
             Assert.True(m_udpClient.RxCounterFileDAQ > 1024);
             Assert.Equal((long)m_udpClient.RxCounterFileDAQ * 4, new FileInfo(m_filename).Length);
+            Assert.True(Returns(() => m_udpClient.StopFileDAQ()));
+            // A file that cannot be made is reported by the stop call.
+            m_udpClient.StartFileDAQ(Path.Combine(Path.GetTempPath(), "udp_tester_missing", "test.daq"), 2000);
+            Assert.Contains("udp_tester_missing", Assert.Throws<Exception>(() => m_udpClient.StopFileDAQ()).Message);
         }
 
         [Fact]
