@@ -114,6 +114,12 @@ namespace UDP_Tester
             }
             catch (Exception ex)
             {
+                // IsConnected can still be false here, so Disconnect would not close the sockets
+                // already bound.
+                m_socketTX?.Close();
+                m_socketRX_DAQ?.Close();
+                m_socketRX_SC?.Close();
+                m_socketRX_CFG?.Close();
                 throw new Exception("UDP connect failed from exception (" + ex.Message + ")");
             }
         }
@@ -185,9 +191,9 @@ namespace UDP_Tester
 
         public uint StartFileDAQ(string x_filename, int x_timeout)
         {
-            m_socketRX_DAQ.ReceiveTimeout = x_timeout;
             if (IsConnected)
             {
+                m_socketRX_DAQ.ReceiveTimeout = x_timeout;
                 if ((m_thread == null) || (!m_thread.IsAlive))
                 {
                     m_thread = null;
@@ -394,10 +400,10 @@ namespace UDP_Tester
             if (rateDivider > 15) throw new ArgumentException("Rate Divider is too large (max. 15)");
             m_autostop = x_autostop;
             m_checkErrors = x_checkErrors;
-            // Set before the thread starts, so the first receive already uses this timeout.
-            m_socketRX_DAQ.ReceiveTimeout = m_timeoutRX_DAQ;
             if (IsConnected)
             {
+                // Set before the thread starts, so the first receive already uses this timeout.
+                m_socketRX_DAQ.ReceiveTimeout = m_timeoutRX_DAQ;
                 if ((m_thread == null) || (!m_thread.IsAlive))
                 {
                     m_thread = null;
@@ -444,9 +450,9 @@ namespace UDP_Tester
             if (!byte.TryParse(x_nbWord32, out nbWord32)) throw new ArgumentException("Nb of Word32 is invalid (wrong byte)");
             m_nbWord32_SC = nbWord32;
             m_random = x_random;
-            m_socketRX_SC.ReceiveTimeout = m_timeoutRX_SC;
             if (IsConnected)
             {
+                m_socketRX_SC.ReceiveTimeout = m_timeoutRX_SC;
                 if ((m_thread_SC == null) || (!m_thread_SC.IsAlive))
                 {
                     m_thread_SC = null;
@@ -651,9 +657,7 @@ namespace UDP_Tester
                     ep_rx.Address = ep_tx.Address;
                     ep_rx.Port = ep_tx.Port;
                     EndPoint EndPointRx = (EndPoint)ep_rx;
-                    // The drain reads into the DAQ buffer. The data is only thrown away, so which
-                    // buffer is used does not matter.
-                    bytesReceived = m_socketRX_SC.ReceiveFrom(m_rxBuffer, ref EndPointRx);
+                    bytesReceived = m_socketRX_SC.ReceiveFrom(m_rxBuffer_SC, ref EndPointRx);
                 }
                 catch (SocketException)
                 {
