@@ -160,7 +160,7 @@ namespace UDP_Tester
             {
                 ep_rx.Address = ep_tx.Address;
                 ep_rx.Port = ep_tx.Port;
-                EndPoint EndPointRx = (EndPoint)ep_rx;
+                EndPoint EndPointRx = ep_rx;
                 m_socketRX_CFG.ReceiveFrom(rxBuffer, 4, SocketFlags.None, ref EndPointRx);
                 // Only the low 16 bits of the 4-byte reply are kept as the version.
                 result = BitConverter.ToUInt16(rxBuffer, 0);
@@ -181,11 +181,11 @@ namespace UDP_Tester
             // An IPv6 address would give 16 bytes, and only the first 4 of them would be copied.
             byte[] txBuffer = new byte[12];
             byte[] word = BitConverter.GetBytes((uint)0x1031AAE1);
-            for (byte i = 0; i < 4; i++) txBuffer[i] = (byte)word[i];
+            for (byte i = 0; i < 4; i++) txBuffer[i] = word[i];
             word = x_sc_ip.GetAddressBytes();
-            for (byte i = 0; i < 4; i++) txBuffer[i + 4] = (byte)word[i];
+            for (byte i = 0; i < 4; i++) txBuffer[i + 4] = word[i];
             word = x_daq_addr.GetAddressBytes();
-            for (byte i = 0; i < 4; i++) txBuffer[i + 8] = (byte)word[i];
+            for (byte i = 0; i < 4; i++) txBuffer[i + 8] = word[i];
             m_socketTX.SendTo(txBuffer, txBuffer.Length, SocketFlags.None, m_epTX_CFG);
         }
 
@@ -272,7 +272,7 @@ namespace UDP_Tester
                     {
                         ep_rx.Address = ep_tx.Address;
                         ep_rx.Port = ep_tx.Port;
-                        EndPoint EndPointRx = (EndPoint)ep_rx;
+                        EndPoint EndPointRx = ep_rx;
                         bytesReceived = m_socketRX_DAQ.ReceiveFrom(m_rxBuffer, ref EndPointRx);
                         fs.Write(m_rxBuffer, 0, bytesReceived);
                     }
@@ -313,7 +313,7 @@ namespace UDP_Tester
                 {
                     ep_rx.Address = ep_tx.Address;
                     ep_rx.Port = ep_tx.Port;
-                    EndPoint EndPointRx = (EndPoint)ep_rx;
+                    EndPoint EndPointRx = ep_rx;
                     bytesReceived = m_socketRX_DAQ.ReceiveFrom(m_rxBuffer, ref EndPointRx);
                     fs?.Write(m_rxBuffer, 0, bytesReceived);
                 }
@@ -339,7 +339,7 @@ namespace UDP_Tester
             m_socketTX.SendTo(word, 4, SocketFlags.None, m_epTX_SC);
             ep_rx.Address = ep_tx.Address;
             ep_rx.Port = ep_tx.Port;
-            EndPoint EndPointRx = (EndPoint)ep_rx;
+            EndPoint EndPointRx = ep_rx;
             bytesReceived = m_socketRX_SC.ReceiveFrom(m_rxBuffer_SC, ref EndPointRx);
             if (bytesReceived == 4) result = BitConverter.ToUInt32(m_rxBuffer_SC, 0);
             return result;
@@ -352,10 +352,10 @@ namespace UDP_Tester
         public void SendTesting(uint x_value)
         {
             byte[] txBuffer = new byte[8];
-            byte[] word = BitConverter.GetBytes((uint)0xCAFEDECA);
-            for (byte i = 0; i < 4; i++) txBuffer[i] = (byte)word[i];
+            byte[] word = BitConverter.GetBytes(0xCAFEDECA);
+            for (byte i = 0; i < 4; i++) txBuffer[i] = word[i];
             word = BitConverter.GetBytes(x_value);
-            for (byte i = 0; i < 4; i++) txBuffer[i + 4] = (byte)word[i];
+            for (byte i = 0; i < 4; i++) txBuffer[i + 4] = word[i];
             m_socketTX.SendTo(txBuffer, txBuffer.Length, SocketFlags.None, m_epTX_CFG);
         }
 
@@ -519,7 +519,7 @@ namespace UDP_Tester
                     {
                         ep_rx.Address = ep_tx.Address;
                         ep_rx.Port = ep_tx.Port;
-                        EndPoint EndPointRx = (EndPoint)ep_rx;
+                        EndPoint EndPointRx = ep_rx;
                         bytesReceived = m_socketRX_DAQ.ReceiveFrom(m_rxBuffer, ref EndPointRx);
                     }
                     catch (SocketException)
@@ -567,7 +567,7 @@ namespace UDP_Tester
                 {
                     ep_rx.Address = ep_tx.Address;
                     ep_rx.Port = ep_tx.Port;
-                    EndPoint EndPointRx = (EndPoint)ep_rx;
+                    EndPoint EndPointRx = ep_rx;
                     bytesReceived = m_socketRX_DAQ.ReceiveFrom(m_rxBuffer, ref EndPointRx);
                 }
                 catch (SocketException)
@@ -582,7 +582,7 @@ namespace UDP_Tester
         {
             // The word count comes from a byte, so at most 255 words (1020 bytes) are sent. This
             // fits inside the 1472-byte buffer.
-            ushort Nword32 = (ushort)m_nbWord32_SC;
+            ushort Nword32 = m_nbWord32_SC;
             Random rnd = new Random();
             uint txCounter = 0;
             byte[] txSCbuffer = new byte[_BUFF_SIZE];
@@ -619,7 +619,7 @@ namespace UDP_Tester
                     {
                         ep_rx.Address = ep_tx.Address;
                         ep_rx.Port = ep_tx.Port;
-                        EndPoint EndPointRx = (EndPoint)ep_rx;
+                        EndPoint EndPointRx = ep_rx;
                         bytesReceived = m_socketRX_SC.ReceiveFrom(m_rxBuffer_SC, ref EndPointRx);
                     }
                     catch (SocketException)
@@ -656,7 +656,7 @@ namespace UDP_Tester
                 {
                     ep_rx.Address = ep_tx.Address;
                     ep_rx.Port = ep_tx.Port;
-                    EndPoint EndPointRx = (EndPoint)ep_rx;
+                    EndPoint EndPointRx = ep_rx;
                     bytesReceived = m_socketRX_SC.ReceiveFrom(m_rxBuffer_SC, ref EndPointRx);
                 }
                 catch (SocketException)
