@@ -45,7 +45,7 @@ namespace UDP_Tester
         private bool m_stop, m_autostop, m_checkErrors, m_random, m_stop_SC;
         private byte m_nbWord32_SC;
         private string m_DAQfilename;
-        private const byte m_averaging = 4;
+        private const byte _AVERAGING = 4;
         private int m_timeoutRX_DAQ, m_timeoutRX_SC;
         private int m_sleepTime_SC;
 
@@ -288,10 +288,10 @@ namespace UDP_Tester
                     // KB/s). On the first pass the elapsed time can be near zero, which makes this
                     // value very large.
                     XferRateFileDAQ = (uint)((RxCounterFileDAQ * 4) / ElapsedTimeFileDAQ.TotalMilliseconds); // KBytes per sec.
-                    // Every fifth pass (the counter runs from 0 to m_averaging = 4) the rate is
+                    // Every fifth pass (the counter runs from 0 to _AVERAGING = 4) the rate is
                     // taken over the bytes since the last sample. For example, 10000 bytes over 10
                     // ms gives 1000 bytes/ms, which is about KB/s.
-                    if (averaging == m_averaging) { RealTimeXferRateFileDAQ = (uint)((RxCounterFileDAQ * 4 - lastCounter) / (DateTime.Now - lastTime).TotalMilliseconds); lastTime = DateTime.Now; averaging = 0; lastCounter = RxCounterFileDAQ * 4; }
+                    if (averaging == _AVERAGING) { RealTimeXferRateFileDAQ = (uint)((RxCounterFileDAQ * 4 - lastCounter) / (DateTime.Now - lastTime).TotalMilliseconds); lastTime = DateTime.Now; averaging = 0; lastCounter = RxCounterFileDAQ * 4; }
                     else averaging++; // KBytes per sec.
                     if (MaxXferRateFileDAQ < RealTimeXferRateFileDAQ) MaxXferRateFileDAQ = RealTimeXferRateFileDAQ;
                 }
@@ -545,7 +545,7 @@ namespace UDP_Tester
                     if (m_autostop) m_stop = true;
                     ElapsedTime = DateTime.Now - startTime;
                     XferRate = (uint)((RxCounter * 4) / ElapsedTime.TotalMilliseconds); // KBytes per sec.
-                    if (averaging == m_averaging) { RealTimeXferRate = (uint)((RxCounter * 4 - lastCounter) / (DateTime.Now - lastTime).TotalMilliseconds); lastTime = DateTime.Now; averaging = 0; lastCounter = RxCounter * 4; }
+                    if (averaging == _AVERAGING) { RealTimeXferRate = (uint)((RxCounter * 4 - lastCounter) / (DateTime.Now - lastTime).TotalMilliseconds); lastTime = DateTime.Now; averaging = 0; lastCounter = RxCounter * 4; }
                     else averaging++; // KBytes per sec.
                     if (MaxXferRate < RealTimeXferRate) MaxXferRate = RealTimeXferRate;
                 }
