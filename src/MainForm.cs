@@ -96,8 +96,7 @@ namespace UDP_Tester
 			butStartSC.Text = _butStartSC;
 			butStartFileDAQ.Text = _butStartDAQ;
 
-			// The client is given the timer interval so its rate figures line up with the 500 ms
-			// refresh period used by Timer_Tick.
+			// The SC loop test waits one timer interval between its requests.
 			m_udpClient = new UDPClient(1000, 1000, MainForm._TIMER_INTERVAL_MS);
 			Timer.Interval = MainForm._TIMER_INTERVAL_MS;
 
@@ -328,8 +327,8 @@ namespace UDP_Tester
 					butConnect.Enabled = false;
 					m_timeoutFileDAQ = false;
 
-					// The reply word of the start command is logged; 2000 is passed through to
-					// StartFileDAQ unchanged.
+					// The reply word of the start command is logged; 2000 ms is the file DAQ
+					// receive timeout.
 					Log(String.Format("\r\nStarted UDP DAQ, SC answer = 0x{0:X8}", m_udpClient.StartFileDAQ(txtDAQFileName.Text, 2000)));
 					Timer.Start();
 				}

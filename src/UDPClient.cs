@@ -382,8 +382,7 @@ namespace UDP_Tester
             {
                 value = 0x8000;
                 value += x_rate & 0xF;
-                // With an autostopNb above 15, the shifted count spills into bits 12 and up, which
-                // overlap the ASCII and autostop flags.
+                // The count is a byte, so once shifted it stays in bits 4 to 11.
                 if (x_autostop) value += 0x4000 + (x_autostopNb << 4);
             }
             value += x_ascii ? 0x2000 : 0;
@@ -600,7 +599,7 @@ namespace UDP_Tester
                     int byteCounter = 0;
                     if (m_random)
                     {
-                        // In random mode each frame holds between 1 and nbWord32−1 words. The
+                        // In random mode each frame holds between 1 and nbWord32-1 words. The
                         // floor of 1 avoids sending an empty datagram.
                         Nword32 = (ushort)(m_nbWord32_SC * rnd.NextDouble());
                         if (Nword32 < 1) Nword32 = 1;
